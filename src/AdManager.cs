@@ -95,6 +95,11 @@ public class AdManager : MonoBehaviour
     }
     public void showAdForSure()
     {
+        if (isInterstitialAdAvailable())
+        {
+            HZInterstitialAd.Show();
+            reklamAralariAyarlamasi(ad2adDelayTime);
+        }
     }
     public bool canShowAd()
     {
@@ -102,6 +107,10 @@ public class AdManager : MonoBehaviour
     }
     public void showIncentivizedAd()
     {
+        if (isIncentivizedAvailable())
+        {
+            HZIncentivizedAd.Show();
+        }
     }
     public void fetchIncentivizedAd()
     {
@@ -112,7 +121,7 @@ public class AdManager : MonoBehaviour
     }
     public bool isIncentivizedAvailable()
     {
-        return false;
+        return HZIncentivizedAd.IsAvailable();
     }
     public bool isInterstitialAdAvailable()
     {
@@ -136,5 +145,7 @@ public class AdManager : MonoBehaviour
     }
     public void ShowIncentivizedAdForSecondChance()
     {
+        adSuccess = GameController.instance.SecondChance;
+        showIncentivizedAd();
     }
 }

@@ -1,0 +1,6 @@
+public enum BonusType
+{
+    SCALE_UP,
+    SPEED_UP,
+    TRIPLE_UP
+}

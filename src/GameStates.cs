@@ -1,0 +1,5 @@
+public enum GameStates
+{
+    MAIN_MENU,
+    IN_GAME
+}
