@@ -31,7 +31,7 @@ public class AdManager : MonoBehaviour
     {
         HeyzapAds.Start("YOUR_HEYZAP_PUBLISHER_ID", 0);
 
-        HZIncentivizedAd.AdDisplayListener listener = (adState, adTag) =>
+        HZIncentivizedAd.AdDisplayListener incentivizedListener = (adState, adTag) =>
         {
             if (adState.Equals("incentivized_result_complete"))
             {
@@ -43,7 +43,7 @@ public class AdManager : MonoBehaviour
             }
         };
 
-        HZInterstitialAd.AdDisplayListener listener1 = (adState, adTag) =>
+        HZInterstitialAd.AdDisplayListener interstitialListener = (adState, adTag) =>
         {
             if (adState.Equals("hide"))
             {
@@ -54,8 +54,8 @@ public class AdManager : MonoBehaviour
             }
         };
 
-        HZInterstitialAd.SetDisplayListener(listener1);
-        HZIncentivizedAd.SetDisplayListener(listener);
+        HZInterstitialAd.SetDisplayListener(interstitialListener);
+        HZIncentivizedAd.SetDisplayListener(incentivizedListener);
 
         fetchIncentivizedAd();
         HZBannerAd.ShowWithOptions(new HZBannerShowOptions() { Position = "bottom" } );
