@@ -35,13 +35,13 @@ public class GameController : MonoBehaviour
         for (int i = 0; i < 6; i++)
         {
             var ai = Instantiate(myPlayerController.gameObject);
-            var ms = ai.GetComponent<PlayerController>();
-            ms.transform.position = getRandomPositionForPlacement();
+            var aiPlayer = ai.GetComponent<PlayerController>();
+            aiPlayer.transform.position = getRandomPositionForPlacement();
 
-            ms.initAIBeforeGame(colors[i]);
-            ms.setPlayerId(i + 1);
+            aiPlayer.initAIBeforeGame(colors[i]);
+            aiPlayer.setPlayerId(i + 1);
 
-            aiPlayerList.Add(ms);
+            aiPlayerList.Add(aiPlayer);
         }
 
         // 999 marks the human player in ColorMap and the scoring callbacks.
@@ -91,24 +91,22 @@ public class GameController : MonoBehaviour
         while (counter > 0)
         {
             pos = new Vector3(Random.Range(minX, maxX), 0.5f, Random.Range(minZ, maxZ));
-            var value = checkForAwayness(pos);
-            if (value) { return pos; }
+            if (checkForAwayness(pos)) { return pos; }
             counter--;
         }
         return pos;
     }
     public Vector3 getRandomPositionOnMap()
     {
-        Vector3 pos = new Vector3(Random.Range(minX, maxX), 0.5f, Random.Range(minZ, maxZ));
-        return pos;
+        return new Vector3(Random.Range(minX, maxX), 0.5f, Random.Range(minZ, maxZ));
     }
     bool checkForAwayness(Vector3 pos)
     {
         // Only AI positions are checked; the human player and bonuses are ignored.
-        float currDistance = 3;
+        float minDistance = 3;
         foreach (var item in aiPlayerList)
         {
-            if (Vector3.Distance(item.transform.position, pos) < currDistance)
+            if (Vector3.Distance(item.transform.position, pos) < minDistance)
             {
                 return false;
             }
@@ -217,9 +215,9 @@ public class GameController : MonoBehaviour
         var colors = SkinManager.instance.getAIColorList();
         for (int i = 0; i < aiPlayerList.Count; i++)
         {
-            var ms = aiPlayerList[i];
-            ms.transform.position = getRandomPositionForPlacement();
-            ms.initAIBeforeGame(colors[i]);
+            var aiPlayer = aiPlayerList[i];
+            aiPlayer.transform.position = getRandomPositionForPlacement();
+            aiPlayer.initAIBeforeGame(colors[i]);
         }
     }
 
