@@ -12,7 +12,7 @@ public class Bonus : MonoBehaviour
     public TextMeshPro bonusDescriptionText;
     public GameObject triple_sphere_1, triple_sphere_2;
 
-    public void initRandomly(BonusType bonusType)
+    public void init(BonusType bonusType)
     {
         this.bonusType = bonusType;
 

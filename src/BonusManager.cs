@@ -65,12 +65,12 @@ public class BonusManager : MonoBehaviour
         var bonus = Instantiate(bonusPrefab);
         // Placement only avoids AI players, so a bonus can spawn on top of the human player.
         bonus.transform.position = GameController.instance.getRandomPositionForPlacement();
-        Bonus bonusismi = bonus.GetComponent<Bonus>();
+        Bonus bonusComponent = bonus.GetComponent<Bonus>();
         bonus.SetActive(true);
-        bonusismi.initRandomly(bonusType);
+        bonusComponent.init(bonusType);
 
 
-        bonusList.Add(bonusismi);
+        bonusList.Add(bonusComponent);
     }
 
     public Vector3 getNearestBonusPosition(Vector3 pos)
