@@ -41,7 +41,6 @@ public class ChildBrusher : MonoBehaviour
     void Update()
     {
         var ray = new Ray(transform.position, Vector3.down);
-        bool isRendered = true;
         RaycastHit hit;
         // Casts straight down; a cell is scored only when the hit surface has an InkCanvas and
         // Paint returns true.
@@ -50,8 +49,7 @@ public class ChildBrusher : MonoBehaviour
             InkCanvas target = hit.transform.GetComponent<InkCanvas>();
             if (target != null)
             {
-                isRendered = target.Paint(brush, hit);
-                if (isRendered)
+                if (target.Paint(brush, hit))
                 {
 
                     // Four cells per world unit; positive coordinates use indices 0 to 39.
